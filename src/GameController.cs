@@ -85,7 +85,7 @@ public class GameController : MonoBehaviour {
 		if (comptri) {
 		Panels[0].SetActive(false);
 		Invoke("Complete",2f);
-        Invoke("EndLevel", 0f);
+        Levels[LevelNo].SendMessage("EndLevel", SendMessageOptions.DontRequireReceiver);
 		}
 
 
@@ -457,15 +457,15 @@ public class GameController : MonoBehaviour {
         Application.LoadLevel(1);
     }
     /// <summary>
-    /// Toggles between two control schemes by the sprite asset name; overrideSprite changes what is
-    /// shown, while the base sprite name keeps deciding the branch.
+    /// Toggles between two control schemes by the image shown: overrideSprite decides the branch,
+    /// and each press swaps it.
     /// </summary>
     public void DrivingControls() {
-        if (Controlexaswitchbtn.GetComponent<Image>().sprite.name == "Steering") {
+        if (Controlexaswitchbtn.GetComponent<Image>().overrideSprite.name == "Steering") {
               Controlexaswitchbtn.GetComponent<Image>().overrideSprite = Controlexaswitchimg[1];
               Previouscontrols.SetActive(true);
               Controlexaswitch.SetActive(false);
-           }else if (Controlexaswitchbtn.GetComponent<Image>().sprite.name == "Digital") {
+           }else if (Controlexaswitchbtn.GetComponent<Image>().overrideSprite.name == "Digital") {
                 // Remembers whichever of Controls[0] or Controls[3] is active so the Steering
                 // branch can bring it back.
                 if (Controls[0].activeInHierarchy) {
