@@ -80,18 +80,16 @@ public class GameController : MonoBehaviour {
     }
 
 	void Update(){
-		// comptri stays true until Complete runs two seconds later, so each frame in between
-		// queues one more Complete call.
+		// comptri stays true until Complete runs two seconds later; only one Complete call is queued.
 		if (comptri) {
 		Panels[0].SetActive(false);
-		Invoke("Complete",2f);
+		if (!IsInvoking("Complete")) Invoke("Complete",2f);
         Levels[LevelNo].SendMessage("EndLevel", SendMessageOptions.DontRequireReceiver);
 		}
 
 
-		// This is true whenever either flag is false, so the countdown keeps running after
-		// completion until both flags are set.
-		if (!comptri || !failtri) {
+		// The countdown stops once the level is completed or failed.
+		if (!comptri && !failtri) {
 
 			if (timestart){
 				timecounter= timecounter - Time.deltaTime;
@@ -100,12 +98,13 @@ public class GameController : MonoBehaviour {
 			// timecounter 0.8 the text reads 0.
 			if(timecounter<1){
 					failtri=true;
+					timestart=false;
 				}
 			}
 		}
-		if (failtri) {
+		if (failtri && !IsInvoking("Fail")) {
        
-		// Fail runs two seconds later, so every frame in that window queues another Fail call.
+		// Fail runs two seconds later; only one Fail call is queued.
 		Invoke("Fail",2f);
 		}
 
@@ -286,8 +285,9 @@ public class GameController : MonoBehaviour {
 			Loadedpanels[Controls.Length]= Panels[0];
 			Panels[0].SetActive(false);
 			
-			// The Loading, Map and progress slots are only written when visible, so an entry saved
-			// by an earlier pause or help can be restored again.
+			// The Loading, Map and progress slots are cleared, then written only when visible, so an
+			// entry saved by an earlier pause or help is not restored again.
+			System.Array.Clear(Loadedpanels, Controls.Length+1, 3);
 			if(Loading.activeInHierarchy){
 				Loadedpanels[Controls.Length+1]= Loading;
 				Loading.SetActive(false);
@@ -402,6 +402,7 @@ public class GameController : MonoBehaviour {
 			Loadedpanels[Controls.Length]= Panels[0];
 			Panels[0].SetActive(false);
 			
+			System.Array.Clear(Loadedpanels, Controls.Length+1, 3);
 			if(Loading.activeInHierarchy){
 				Loadedpanels[Controls.Length+1]= Loading;
 				Loading.SetActive(false);

@@ -132,9 +132,9 @@ public class LevelManager1 : MonoBehaviour {
 				cameraNew.GetComponent<Camera>().enabled=true;
 				cameraOld.GetComponent<Camera>().enabled=false;
                 
-                // Once fill passes 0.9 this branch repeats every frame, queuing another completion
-                // call each time.
-                Invoke("complete",7f);
+                // Once fill passes 0.9 this branch repeats every frame; only one completion call is
+                // queued at a time.
+                if (!IsInvoking("complete")) Invoke("complete",7f);
 
 
 			}

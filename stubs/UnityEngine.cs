@@ -141,6 +141,11 @@ namespace UnityEngine {
 			}
 		}
 
+		/// <summary>Whether a call of that method is still waiting.</summary>
+		public bool IsInvoking(string methodName) {
+			return Engine.invokes.Any(p => p.target == this && p.method == methodName);
+		}
+
 		private MethodInfo Find(string methodName) {
 			for (Type type = GetType(); type != null; type = type.BaseType) {
 				MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);

@@ -76,6 +76,7 @@ public class GameTests {
 	public void CountdownRunningOutShowsTheFailPanel() {
 		Play(0, "GameController.StartGame", "wait 1", "GameController.timecounter=2", "wait 4");
 		Assert.True(Game.Panels[2].activeSelf);
+		Assert.False(GameController.failtri);
 		Assert.False(Game.Panels[0].activeSelf);
 		Assert.False(Game.Controls[3].activeSelf);
 		Assert.Equal(0, Time.timeScale);
@@ -159,8 +160,10 @@ public class GameTests {
 				Assert.True(Game.Weather[weather].activeSelf && Game.Weather[weather + 2].activeSelf);
 			}
 			int coins = PlayerPrefs.GetInt("coins");
-			Run(manager + ".Truckreached=true", "wait 3");
+			Run("GameController.timecounter=2.5", manager + ".Truckreached=true", "wait 3");
 			Assert.True(Game.Panels[1].activeSelf);
+			Assert.False(GameController.failtri);
+			Assert.Equal("Time Left\n2", Game.TimeTxt.text);
 			Assert.InRange(int.Parse(Game.Cashtext[0].text), 100 * (level + 1), 299 * (level + 1));
 			Assert.Equal(coins + int.Parse(Game.Cashtext[0].text), PlayerPrefs.GetInt("coins"));
 			Assert.Equal(level == 9 ? 10 : 9, PlayerPrefs.GetInt("Levelunlocked"));
