@@ -8,19 +8,19 @@ using System.Collections.Generic;
 public class Gizmopathscript : MonoBehaviour {
 
 	public Color raycolor=Color.blue;
-	private Transform theArray ;
+	private Transform pathroot ;
 	public List<Transform> path_objs=new List<Transform>();
 
 	void OnDrawGizmos(){
 		Gizmos.color=raycolor;
-		theArray=GetComponentInChildren<Transform>();
+		pathroot=GetComponentInChildren<Transform>();
 		path_objs.Clear();
 		// Iterating a Transform yields only direct children; the check drops this object itself.
-		foreach(Transform path_obs in theArray){
+		foreach(Transform path_obj in pathroot){
 
-			if(path_obs!=this.transform){
+			if(path_obj!=this.transform){
 
-				path_objs.Add(path_obs);
+				path_objs.Add(path_obj);
 
 			}
 		}
