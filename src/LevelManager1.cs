@@ -179,10 +179,10 @@ public class LevelManager1 : MonoBehaviour {
         if (!skipbool) {
             skipbool = true;
             GameController._instance.Skipbtn.SetActive(false);
-            GameObject camm = GameObject.FindGameObjectWithTag("Startcamera");
-            if (camm != null)
+            GameObject startcamera = GameObject.FindGameObjectWithTag("Startcamera");
+            if (startcamera != null)
             {
-                camm.SetActive(false);
+                startcamera.SetActive(false);
             }
        LevelTrucks[0].SetActive(true);
             

@@ -22,10 +22,10 @@ public class LevelManager8 : MonoBehaviour {
         if (!skipbool) {
             skipbool = true;
             GameController._instance.Skipbtn.SetActive(false);
-            GameObject camm = GameObject.FindGameObjectWithTag("Startcamera");
-            if (camm != null)
+            GameObject startcamera = GameObject.FindGameObjectWithTag("Startcamera");
+            if (startcamera != null)
             {
-                camm.SetActive(false);
+                startcamera.SetActive(false);
             }
             GetComponent<LevelManager2>().startwait();
         }
