@@ -265,7 +265,7 @@ public class GameController : MonoBehaviour {
 	/// restores the same set.
 	/// </summary>
 	public void Help(){
-          Helptxt.text = Objectivelevels [LevelNo].ToString ();
+          Helptxt.text = Objectivelevels [LevelNo];
 			Panels [5].SetActive (true);
 			
 			
@@ -348,10 +348,9 @@ public class GameController : MonoBehaviour {
             // 300 to 897 coins.
             int coins=UnityEngine.Random.Range(100, 300)*(PlayerPrefs.GetInt("LevelSelected", 0) + 1);
             PlayerPrefs.SetInt("coins", PlayerPrefs.GetInt("coins") + coins);
-            int tempcoins = PlayerPrefs.GetInt("coins");
 		   
             Cashtext[0].text = coins.ToString();
-            Cashtext[1].text = tempcoins.ToString();
+            Cashtext[1].text = PlayerPrefs.GetInt("coins").ToString();
 
             // Unlocks the next level only when playing the highest unlocked one, so replaying
             // earlier levels never advances progress.

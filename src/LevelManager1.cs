@@ -187,8 +187,8 @@ public class LevelManager1 : MonoBehaviour {
        LevelTrucks[0].SetActive(true);
             
        GameController._instance.Presentvahicle = LevelTrucks[0];
-       (gameObject.transform.GetChild(1).gameObject).SetActive(true);
-		GameController._instance.Objectivetxt.text= GameController._instance.Objectivelevels [GameController._instance.LevelNo].ToString ();
+       gameObject.transform.GetChild(1).gameObject.SetActive(true);
+		GameController._instance.Objectivetxt.text= GameController._instance.Objectivelevels [GameController._instance.LevelNo];
 		GameController._instance.Panels[4].SetActive(true);
 		Time.timeScale = 0;
         }
@@ -199,7 +199,7 @@ public class LevelManager1 : MonoBehaviour {
         GameController.timestart =true;
 		// The countdown starts from this level's Leveltime entry.
 		GameController._instance.timecounter=GameController._instance.Leveltime[GameController._instance.LevelNo];
-		(gameObject.transform.GetChild(1).gameObject).SetActive(false);
+		gameObject.transform.GetChild(1).gameObject.SetActive(false);
 		GameController._instance.Controls[3].SetActive(true);
 		GameController._instance.RCCCamera.SetActive(true);
 		GameController._instance.Collissionbar.SetActive(true);
@@ -209,7 +209,7 @@ public class LevelManager1 : MonoBehaviour {
 
     void conesload() {
         Cones.SetActive(true);
-        Reachpos[1].gameObject.GetComponent<bl_MiniMapItem>().enabled = true;
+        Reachpos[1].GetComponent<bl_MiniMapItem>().enabled = true;
 
     }
   

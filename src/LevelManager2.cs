@@ -30,7 +30,7 @@ public class LevelManager2 : MonoBehaviour {
     /// Shows this level's objective and freezes time until StartGame.
     /// </summary>
     public void startwait() {
-		GameController._instance.Objectivetxt.text= GameController._instance.Objectivelevels [GameController._instance.LevelNo].ToString ();
+		GameController._instance.Objectivetxt.text= GameController._instance.Objectivelevels [GameController._instance.LevelNo];
 		GameController._instance.Panels[4].SetActive(true);
 		Time.timeScale = 0;
     }
